@@ -1,0 +1,7 @@
+namespace ReportCodBug.Workflow
+{
+    public interface IWorkflow
+    {
+        void Run();
+    }
+}
