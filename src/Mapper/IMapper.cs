@@ -1,0 +1,7 @@
+namespace ReportCodBug.Mapper
+{
+    public interface IMapper<IN, OUT>
+    {
+        OUT Get(IN input);
+    }
+}
