@@ -13,7 +13,7 @@ namespace ReportCodBug.Filelists
             = Path.Combine(DOCUMENT_PATH, PROJECT_DEFAULT_FOLDER);
 
         public override string CrashReportPath { get; }
-            = Path.Combine(APPDATA_PATH, "Priletia\\" + PROJECT_DEFAULT_FOLDER);
+            = Path.Combine(APPDATA_PATH, "Priletia", PROJECT_DEFAULT_FOLDER);
 
         private readonly string sentDirectory = "uploaded";
         private readonly string gpuDirectory = "gpu";
