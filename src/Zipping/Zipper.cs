@@ -9,7 +9,7 @@ namespace ReportCodBug.Zipping
     {
         public event EventHandler Observable;
 
-        // rootWindow: the window the codbug is generated for, progress goes through updateCallbacks
+        // rootWindow is handed on by GenerateZipWorkflow; the progress reaches the window through updateCallbacks
         public Zipper(MainForm rootWindow, params EventHandler[] updateCallbacks)
         {
             foreach (var handler in updateCallbacks)
