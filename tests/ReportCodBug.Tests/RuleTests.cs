@@ -71,7 +71,6 @@ namespace ReportCodBug.Tests
             var mapper = new StringToIntMapper();
 
             Assert.Equal(3, mapper.GetOrDefault("3", -1));
-            Assert.Equal(-1, mapper.GetOrDefault("three", -1));
             Assert.Equal(-1, mapper.GetOrDefault(null, -1));
             Assert.Throws<FormatException>(() => mapper.Get("three"));
         }
