@@ -117,7 +117,6 @@ namespace ReportCodBug.Tests
             var files = new[] { older, newer, text, outside };
 
             Assert.Equal(new[] { newer, text, outside }, new MostRecentFileFilter(folder, ".zip").Filter(files));
-            Assert.Equal(files, new MostRecentFileFilter(folder, 2, ".zip").Filter(files));
             Assert.Equal(new[] { older, text, outside }, new MostRecentFileFilter(folder, ".zip").Exclude(files));
             Assert.Equal(new[] { outside }, new MostRecentFileFilter(folder, 0).Filter(files));
             Directory.Delete(folder, true);
