@@ -126,7 +126,7 @@ namespace ReportCodBug.ProcessHandling
                 {
                     process.Kill();
 
-                    hasExited = true;
+                    process.WaitForExit();
                 }
 
                 if (!hasExited)

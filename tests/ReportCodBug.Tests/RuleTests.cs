@@ -75,6 +75,17 @@ namespace ReportCodBug.Tests
             Assert.Throws<FormatException>(() => mapper.Get("three"));
         }
 
+        [Fact]
+        public void ProcessHandlerKillsAProcessThatOutlivesTheTimeout()
+        {
+            var handler = new ProcessHandler();
+
+            Assert.Equal(0, handler.StartAndWait("true", null, 5000));
+            var process = handler.Start("sleep", "30");
+            Assert.Null(handler.Wait(process, 100));
+            Assert.True(process.HasExited);
+        }
+
         private static string TempFolder()
         {
             var folder = Path.Combine(Path.GetTempPath(), "ReportCodBug.Tests." + Guid.NewGuid());
